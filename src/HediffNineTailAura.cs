@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using Verse;
+using RimWorld;
+using UnityEngine;
+
+namespace CalbeRio
+{
+    /// <summary>
+    /// Aura stays while any power holder is within 15 cells, in the same room, not asleep and not
+    /// in an aggressive mental state.
+    /// </summary>
+    public class HediffNineTailAura : HediffWithComps
+    {
+        int counter = 0;
+        public override void Notify_PawnDied()
+        {
+            pawn.health.RemoveHediff(this);
+        }
+        public override void Tick()
+        {
+            base.Tick();
+            ++counter;
+            // Checked every 100 ticks, so the aura can outlast its source by up to that long.
+            if (counter < 100) return;
+            counter = 0;
+            Pawn sameNCpawn = this.pawn;
+            if (sameNCpawn.Map == null) return;
+            IEnumerable<Pawn> pawns = sameNCpawn.Map.mapPawns.AllPawns.Where(x => x.health.hediffSet.GetFirstHediffOfDef(NineTailDefOf.NineTailPower) != null);
+            // Despite the name, true means a qualifying power holder was found and the aura is
+            // kept.
+            bool notHaveLevis = false;
+            foreach (Pawn checkPawn in pawns)
+            {
+                Pawn targetPawn = checkPawn;
+                if ((sameNCpawn.Position - targetPawn.Position).LengthHorizontal > 15f) continue;
+                if (sameNCpawn.GetRoom(RegionType.Set_Passable) != targetPawn.GetRoom(RegionType.Set_Passable)) continue;
+                // Sleep is only detected when the holder has a current job; with none it counts as
+                // awake.
+                if (targetPawn.CurJob != null && targetPawn.jobs.curDriver.asleep) continue;
+                if (targetPawn.InAggroMentalState) continue;
+                notHaveLevis = true;
+                break;
+            }
+            if (!notHaveLevis)
+            {
+                pawn.health.RemoveHediff(this);
+            }
+        }
+    }
+}
