@@ -1,4 +1,4 @@
-using Harmony;
+using HarmonyLib;
 using System.Reflection;
 using Verse;
 
@@ -13,7 +13,7 @@ namespace CalbeRio
     {
         static Main()
         {
-            var harmony = HarmonyInstance.Create("com.github.harmony.rimworld.mod.example");
+            var harmony = new Harmony("com.github.harmony.rimworld.mod.example");
             harmony.PatchAll(Assembly.GetExecutingAssembly());
         }
     }
