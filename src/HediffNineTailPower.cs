@@ -31,6 +31,7 @@ namespace CalbeRio
             counter = 0;
             Pawn newPawn = this.pawn;
             if (newPawn.Map == null) return;
+            if (newPawn.InAggroMentalState || newPawn.CurJob != null && newPawn.jobs.curDriver.asleep) return;
             if (newPawn.Faction == null) return;
             if (newPawn.Faction.def != FactionDefOf.PlayerColony) return;
             // Filtering on the player colony def keeps the scan to colony pawns; line 78 still

@@ -19,7 +19,7 @@ namespace RimWorld
 {
     public class DefOfAttribute : Attribute { }
     public class FactionDef : Verse.Def { }
-    public static class FactionDefOf { public static FactionDef PlayerColony = new() { defName = "PlayerColony" }; }
+    public static class FactionDefOf { public static FactionDef PlayerColony = new(); }
     public class Faction { public FactionDef def; }
 }
 

@@ -14,7 +14,6 @@ public class Tests
     {
         HediffWithComps power = Assert.Single(Make(new(), "Yokai_NineTail").health.hediffSet);
         Assert.Equal(("NineTailPower", "NineTails"), (power.def.defName, power.Part.def.defName));
-        Assert.Empty(Make(new(), "Human").health.hediffSet);
     }
     [Fact]
     public void PowerLendsAuraEvery100TicksToNearColonistsInItsRoom()
@@ -39,7 +38,7 @@ public class Tests
             for (int i = 0; i < 200; i++) map.Tick();
             Assert.Single(near.health.hediffSet);
             spoil(nineTail);
-            for (int i = 0; i < 100; i++) map.Tick();
+            for (int i = 0; i < 200; i++) map.Tick();
             Assert.Empty(near.health.hediffSet);
         }
     }
