@@ -29,26 +29,25 @@ namespace CalbeRio
             // Work runs once per 100 ticks, so aura grants can lag by up to that many ticks.
             if (counter < 100) return;
             counter = 0;
-            Pawn newPawn = this.pawn;
-            if (newPawn.Map == null) return;
-            if (newPawn.InAggroMentalState || newPawn.CurJob != null && newPawn.jobs.curDriver.asleep) return;
-            if (newPawn.Faction == null) return;
-            if (newPawn.Faction.def != FactionDefOf.PlayerColony) return;
-            // Filtering on the player colony def keeps the scan to colony pawns; line 78 still
+            if (pawn.Map == null) return;
+            if (pawn.InAggroMentalState || pawn.CurJob != null && pawn.jobs.curDriver.asleep) return;
+            if (pawn.Faction == null) return;
+            if (pawn.Faction.def != FactionDefOf.PlayerColony) return;
+            // Filtering on the player colony def keeps the scan to colony pawns; the loop still
             // requires the exact same faction.
             IEnumerable<Pawn> pawns = this.pawn.Map.mapPawns.AllPawns.Where(x => x.Faction != null && x.Faction.def == FactionDefOf.PlayerColony);
             foreach (Pawn targetPawn in pawns)
             {
-                if (targetPawn.Faction != newPawn.Faction) continue;
-                if (targetPawn == newPawn) continue;
+                if (targetPawn.Faction != pawn.Faction) continue;
+                if (targetPawn == pawn) continue;
                 if (targetPawn.def.defName == "Yokai_NineTail") continue;
                 // Skips pawns already holding the aura, so at most one aura hediff is added per
                 // pawn.
                 if (targetPawn.health.hediffSet.GetFirstHediffOfDef(NineTailDefOf.NineTailAura) is HediffNineTailAura) continue;
                 // Range is 15 cells straight-line; a pawn at offset (9, 12) is exactly 15 and
                 // still qualifies.
-                if ((newPawn.Position - targetPawn.Position).LengthHorizontal > 15f) continue;
-                if (newPawn.GetRoom(RegionType.Set_Passable) != targetPawn.GetRoom(RegionType.Set_Passable)) continue;
+                if ((pawn.Position - targetPawn.Position).LengthHorizontal > 15f) continue;
+                if (pawn.GetRoom(RegionType.Set_Passable) != targetPawn.GetRoom(RegionType.Set_Passable)) continue;
                 targetPawn.health.AddHediff(NineTailDefOf.NineTailAura);
             }
         }
