@@ -24,17 +24,15 @@ namespace CalbeRio
             // Checked every 100 ticks, so the aura can outlast its source by up to that long.
             if (counter < 100) return;
             counter = 0;
-            Pawn sameNCpawn = this.pawn;
-            if (sameNCpawn.Map == null) return;
-            IEnumerable<Pawn> pawns = sameNCpawn.Map.mapPawns.AllPawns.Where(x => x.health.hediffSet.GetFirstHediffOfDef(NineTailDefOf.NineTailPower) != null);
+            if (pawn.Map == null) return;
+            IEnumerable<Pawn> pawns = pawn.Map.mapPawns.AllPawns.Where(x => x.health.hediffSet.GetFirstHediffOfDef(NineTailDefOf.NineTailPower) != null);
             // Despite the name, true means a qualifying power holder was found and the aura is
             // kept.
             bool notHaveLevis = false;
-            foreach (Pawn checkPawn in pawns)
+            foreach (Pawn targetPawn in pawns)
             {
-                Pawn targetPawn = checkPawn;
-                if ((sameNCpawn.Position - targetPawn.Position).LengthHorizontal > 15f) continue;
-                if (sameNCpawn.GetRoom(RegionType.Set_Passable) != targetPawn.GetRoom(RegionType.Set_Passable)) continue;
+                if ((pawn.Position - targetPawn.Position).LengthHorizontal > 15f) continue;
+                if (pawn.GetRoom(RegionType.Set_Passable) != targetPawn.GetRoom(RegionType.Set_Passable)) continue;
                 // Sleep is only detected when the holder has a current job; with none it counts as
                 // awake.
                 if (targetPawn.CurJob != null && targetPawn.jobs.curDriver.asleep) continue;
