@@ -26,9 +26,7 @@ namespace CalbeRio
             counter = 0;
             if (pawn.Map == null) return;
             IEnumerable<Pawn> pawns = pawn.Map.mapPawns.AllPawns.Where(x => x.health.hediffSet.GetFirstHediffOfDef(NineTailDefOf.NineTailPower) != null);
-            // Despite the name, true means a qualifying power holder was found and the aura is
-            // kept.
-            bool notHaveLevis = false;
+            bool holderFound = false;
             foreach (Pawn targetPawn in pawns)
             {
                 if ((pawn.Position - targetPawn.Position).LengthHorizontal > 15f) continue;
@@ -37,10 +35,10 @@ namespace CalbeRio
                 // awake.
                 if (targetPawn.CurJob != null && targetPawn.jobs.curDriver.asleep) continue;
                 if (targetPawn.InAggroMentalState) continue;
-                notHaveLevis = true;
+                holderFound = true;
                 break;
             }
-            if (!notHaveLevis)
+            if (!holderFound)
             {
                 pawn.health.RemoveHediff(this);
             }
