@@ -13,5 +13,5 @@ namespace CalbeRio
         public static HediffDef NineTailPower;
         public static PawnKindDef Yokai_NineTail;
         public static HediffDef NineTailAura;
-		}
-	}
+    }
+}
